@@ -116,13 +116,13 @@ namespace DGFrm
         }
 
         /// <summary>
-        /// Typed as object but always stored as a string; a null value becomes an empty string
-        /// after Conversions.ToString.
+        /// Typed as object but always stored as a string; a null value, which Conversions.ToString
+        /// leaves null, is stored as an empty string.
         /// </summary>
         public object NodePosition
         {
             get { return FNodePosition; }
-            set { FNodePosition = Conversions.ToString(value); }
+            set { FNodePosition = Conversions.ToString(value) ?? ""; }
         }
 
         private void InitializeComponent()

@@ -77,6 +77,16 @@ namespace DGFrm.Tests
         }
 
         [Fact]
+        public void NullNodePositionReadsBackEmpty()
+        {
+            using (DGForm form = new DGForm())
+            {
+                form.NodePosition = null;
+                Assert.Equal("", form.NodePosition);
+            }
+        }
+
+        [Fact]
         public void EveryScreenSharesTheGlobalCollection()
         {
             using (DGForm first = new DGForm())
