@@ -50,7 +50,7 @@ namespace DGFrm
         public DGForm() : base()
         {
             base.Shown += new System.EventHandler(DGForm_Shown);
-            base.FormClosing += new System.Windows.Forms.FormClosingEventHandler(dg1k001_FormClosing);
+            base.FormClosing += new System.Windows.Forms.FormClosingEventHandler(DGForm_FormClosing);
             base.FormClosed += new System.Windows.Forms.FormClosedEventHandler(DGForm_FormClosed);
             base.Activated += new System.EventHandler(DGForm_Activated);
         }
@@ -144,7 +144,7 @@ namespace DGFrm
             if (handler != null) { handler(this, ShowControlStart); }
         }
 
-        private void dg1k001_FormClosing(object sender, FormClosingEventArgs e)
+        private void DGForm_FormClosing(object sender, FormClosingEventArgs e)
         {
         }
 
